@@ -16,7 +16,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         /// All results share this tag so they are hidden or marked stale when the OBW measurement
         /// is turned off.
         /// </summary>
-        private static readonly string MeasurementEnabledTag = AttributeTag.LTEObwEnabled.ToString();
+        private static readonly string MeasurementEnabledTag = AttributeTag.OccupiedBandwidthEnabled.ToString();
         private const string SubblockFolder = "Subblock";
 
         #region Internal methods

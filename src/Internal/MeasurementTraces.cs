@@ -15,8 +15,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         /// <summary>
         /// A trace needs both this tag and the measurement-enabled tag to be on before it is shown.
         /// </summary>
-        private static readonly string MeasurementTraceEnabledTag = AttributeTag.LTEObwTraceEnabled.ToString();
-        private static readonly string MeasurementEnabledTag = AttributeTag.LTEObwEnabled.ToString();
+        private static readonly string MeasurementTraceEnabledTag = AttributeTag.OccupiedBandwidthAllTracesEnabled.ToString();
+        private static readonly string MeasurementEnabledTag = AttributeTag.OccupiedBandwidthEnabled.ToString();
         private static readonly string TraceLabel = RFSigAnStrings.TraceLabel; 
 
         #endregion

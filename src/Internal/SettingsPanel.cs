@@ -27,8 +27,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         /// </summary>
         private static readonly AttributeTag[][] Tier1Tags =
         {
-            new AttributeTag[]{ AttributeTag.LTEObwAutoRbw },
-            new AttributeTag[]{ AttributeTag.LTEObwAutoSweepTime },
+            new AttributeTag[]{ AttributeTag.OBWAnalysisEnabledAutoResolutionBandwidthEnabled },
+            new AttributeTag[]{ AttributeTag.OBWAnalysisEnabledAutoSweepTimeEnabled },
         };
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         private static readonly List<(string atttributeNameTagString, string autoAttributeNameTagString)> Tier2RBWTagsWithAutoSwitch =
             new List<(string, string)>
             {
-                (AttributeTag.LTEObwRbw.ToString(), AttributeTag.LTEObwAutoRbw.ToString()),
+                (AttributeTag.OBWAnalysisBandwidth.ToString(), AttributeTag.OBWAnalysisEnabledAutoResolutionBandwidthEnabled.ToString()),
             };
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         private static readonly List<(string atttributeNameTagString, string autoAttributeNameTagString)> SweepTimeTagsWithAutoSwitch =
             new List<(string, string)>
             {
-                (AttributeTag.LTEObwSweepTimeInterval.ToString(), AttributeTag.LTEObwAutoSweepTime.ToString()),
+                (AttributeTag.OBWAnalysisSweepTime.ToString(), AttributeTag.OBWAnalysisEnabledAutoSweepTimeEnabled.ToString()),
                 (AttributeTag.LTEObwSweepTimeAutoResolutionType.ToString(), null),
             };
 
@@ -90,7 +90,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
                 rbwViewModelAttributes.AddRange(tierTwoSettingsPanelBuilder.CreateAutoCompositeViewModelAttributes(attributeDictionary, Tier2RBWTagsWithAutoSwitch));
                 // The RBW filter type has no auto switch, so it is added as a plain attribute in
                 // the RBW group.
-                rbwViewModelAttributes.AddRange(tierTwoSettingsPanelBuilder.CreateViewModelAttributesFromTags(new[] { AttributeTag.LTEObwRbwFilterType.ToString()}, attributeDictionary));
+                rbwViewModelAttributes.AddRange(tierTwoSettingsPanelBuilder.CreateViewModelAttributesFromTags(new[] { AttributeTag.OBWAnalysisRBWFilterType.ToString()}, attributeDictionary));
 
                 tier2Items.AddRange(tierTwoSettingsPanelBuilder.CreateGroupWithAttributes(RBWGroup, rbwViewModelAttributes));
 
