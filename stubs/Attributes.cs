@@ -260,7 +260,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         };
     }
 
-    public sealed class DefaultDoubleRangeChecker
+    public class DefaultDoubleRangeChecker
     {
         private readonly double minimum;
         private readonly double maximum;
@@ -274,18 +274,11 @@ namespace NationalInstruments.InstrumentFramework.RFmx.RFSigAn
         public bool Contains(double value) => this.minimum <= value && value <= this.maximum;
     }
 
-    public sealed class DefaultIntegerRangeChecker
+    public sealed class DefaultIntegerRangeChecker : DefaultDoubleRangeChecker
     {
-        private readonly int minimum;
-        private readonly int maximum;
-
-        public DefaultIntegerRangeChecker(int minimum, int maximum)
+        public DefaultIntegerRangeChecker(int minimum, int maximum) : base(minimum, maximum)
         {
-            this.minimum = minimum;
-            this.maximum = maximum;
         }
-
-        public bool Contains(int value) => this.minimum <= value && value <= this.maximum;
     }
 
     /// <summary>
