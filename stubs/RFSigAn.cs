@@ -51,8 +51,6 @@ namespace NationalInstruments.InstrumentFramework.RFSigAn
     {
         IDriverAttribute CountAttribute { get; }
 
-        IDriverAttribute IndexAttribute { get; }
-
         IEnumerable<IRepeatedAttributeGroup> Groups { get; }
     }
 
