@@ -48,6 +48,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Tests
         [InlineData("Averaging Count", "0")]
         [InlineData("Num Analysis Threads", "11")]
         [InlineData("RBW Filter Type", "3")]
+        [InlineData("Sweep Time", "0")]
         public void DeclaredRangesRefuseValuesOutsideThem(string name, string value)
         {
             var before = this.Attribute(name).Value;
@@ -58,7 +59,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Tests
         [Theory]
         [InlineData("RBW", "1", "1 Hz")]
         [InlineData("Num Analysis Threads", "10", "10")]
-        [InlineData("Sweep Time", "-0.002", "-2 ms")]
+        [InlineData("Sweep Time", "0.002", "2 ms")]
         [InlineData("Averaging Type", "4", "Min")]
         public void DeclaredRangesTakeValuesAtOrInsideTheirBounds(string name, string value, string formatted)
         {

@@ -103,9 +103,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
                 isProgrammaticAttribute: true,
                 defaultValueIgnoresDependencies: true));
 
-            // Sweep Time follows the Auto Sweep Time switch through its state checker. Its range
-            // is left fully open, so any double passes the range check, including negative values
-            // and zero. The default is 1 ms.
+            // Sweep Time follows the Auto Sweep Time switch through its state checker. It must be
+            // greater than zero, with no upper bound. The default is 1 ms.
             list.Add(RFmx.RFSigAn.AttributeFactory.CreateDoubleAttribute(
                 instrumentAccess: AttributeAccess.ReadWrite,
                 updateBehavior: UpdateBehavior.SingleInitiationOrAllInitiations,
@@ -119,7 +118,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
                 stateChecker: new RFmx.RFSigAn.SweepTimeStateChecker(AttributeTag.OBWAnalysisEnabledAutoSweepTimeEnabled.ToString()),
                 defaultValue: 0.001,
                 units: new RFmx.RFSigAn.DefaultMetricUnitsChecker(Units.Second),
-                rangeChecker: new RFmx.RFSigAn.DefaultDoubleRangeChecker(minimum: double.NegativeInfinity, maximum: double.PositiveInfinity),
+                rangeChecker: new RFmx.RFSigAn.DefaultDoubleRangeChecker(minimum: double.Epsilon, maximum: double.PositiveInfinity),
                 formatter: new RFmx.RFSigAn.SecondsFormatter(),
                 isProgrammaticAttribute: true));
 
