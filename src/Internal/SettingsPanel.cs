@@ -34,7 +34,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         /// <summary>
         /// Each pair links a value attribute to the auto switch that drives it.
         /// </summary>
-        private static readonly List<(string atttributeNameTagString, string autoAttributeNameTagString)> Tier2RBWTagsWithAutoSwitch =
+        private static readonly List<(string attributeNameTagString, string autoAttributeNameTagString)> Tier2RBWTagsWithAutoSwitch =
             new List<(string, string)>
             {
                 (AttributeTag.OBWAnalysisBandwidth.ToString(), AttributeTag.OBWAnalysisEnabledAutoResolutionBandwidthEnabled.ToString()),
@@ -43,7 +43,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         /// <summary>
         /// The resolution type has no auto switch, so its partner is null.
         /// </summary>
-        private static readonly List<(string atttributeNameTagString, string autoAttributeNameTagString)> SweepTimeTagsWithAutoSwitch =
+        private static readonly List<(string attributeNameTagString, string autoAttributeNameTagString)> SweepTimeTagsWithAutoSwitch =
             new List<(string, string)>
             {
                 (AttributeTag.OBWAnalysisSweepTime.ToString(), AttributeTag.OBWAnalysisEnabledAutoSweepTimeEnabled.ToString()),
