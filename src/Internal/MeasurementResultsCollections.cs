@@ -95,8 +95,8 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         {
             // Result attributes address the subblock through the "LTEsubblockResult" selector
             // under result 0, so each group reads the values for its own index.
-            var driverAttribute = new List<IDriverAttribute>();
-            driverAttribute.Add(
+            var driverAttributes = new List<IDriverAttribute>();
+            driverAttributes.Add(
                 AttributeFactory.CreateDoubleAttribute(
                     AttributeAccess.ReadOnly,
                     UpdateBehavior.Polled,
@@ -116,7 +116,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
                     true));
             // Power is shown with two decimal places, while the bandwidth and span use six
             // significant digits.
-            driverAttribute.Add(
+            driverAttributes.Add(
                 AttributeFactory.CreateDoubleAttribute(
                     AttributeAccess.ReadOnly,
                     UpdateBehavior.Polled,
@@ -135,7 +135,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
                     DoubleFormattingMode.DecimalPlaces,
                     true));
             // Start and stop frequency use FrequencyFormatter instead of a fixed digit count.
-            driverAttribute.Add(
+            driverAttributes.Add(
                 AttributeFactory.CreateDoubleAttribute(
                     AttributeAccess.ReadOnly,
                     UpdateBehavior.Polled,
@@ -152,7 +152,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
                     new DefaultDoubleRangeChecker(Double.NegativeInfinity, Double.PositiveInfinity),
                     new FrequencyFormatter(),
                     true));
-            driverAttribute.Add(
+            driverAttributes.Add(
                 AttributeFactory.CreateDoubleAttribute(
                     AttributeAccess.ReadOnly,
                     UpdateBehavior.Polled,
@@ -172,7 +172,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
             // Span is addressed through the "LTEsubblock" configuration selector, not the result
             // selector, so it reports the configured span for this subblock; its range checker
             // rejects values below 1 Hz.
-            driverAttribute.Add(
+            driverAttributes.Add(
                 AttributeFactory.CreateDoubleAttribute(
                     AttributeAccess.ReadOnly,
                     UpdateBehavior.Polled,
@@ -191,7 +191,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
                     DoubleFormattingMode.SignificantDigits,
                     true));
             // All values default to NaN until a measurement has been fetched.
-            return driverAttribute;
+            return driverAttributes;
         }
         #endregion
     }
