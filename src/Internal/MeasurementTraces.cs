@@ -29,7 +29,7 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
         /// </summary>
         private static IDriverAttribute CreateSpectrumAttribute()
         {
-            var spectrumAttribute = AttributeFactory.CreateFloatSpectrumAttribute(
+            return AttributeFactory.CreateFloatSpectrumAttribute(
                 AttributeAccess.ReadOnly,
                 UpdateBehavior.Polled,
                 0,
@@ -41,7 +41,6 @@ namespace NationalInstruments.InstrumentFramework.RFmx.Lte.Obw.Internal
                 new MeasurementTraceStateChecker(MeasurementEnabledTag, MeasurementTraceEnabledTag),
                 new AttributeFactory.FetchSpectrumDelegate(StaticModeOperations.FetchObwSpectrum),
                 new DefaultMetricUnitsChecker(Units.DecibelMilliwatts));
-            return spectrumAttribute;
         }
 
         /// <summary>
